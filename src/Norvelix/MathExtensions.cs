@@ -1,0 +1,10 @@
+namespace Norvelix
+{
+    public static class MathExtensions
+    {
+        public static System.Random GetRandom()
+        {
+            return new System.Random();
+        }
+    }
+}
