@@ -137,7 +137,7 @@ namespace CrossPromo.Example
             {
                 manager.SetAdsStatus(command == "ads on");
             }
-            else if (words.Length == 2 && words[0] == "popup" || command.StartsWith("popup ") && command.EndsWith(" any") && words.Length == 3)
+            else if (words.Length is 2 or 3 && words[0] == "popup" && (words.Length == 2 || words[2] == "any"))
             {
                 manager.ShowPopup(int.Parse(words[1]), words.Length == 3);
             }
