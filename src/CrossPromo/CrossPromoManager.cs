@@ -216,8 +216,10 @@ namespace CrossPromo {
                         // Images are re-encoded as PNG whatever their original format; LoadTexture
                         // reads them back with LoadImage.
                         File.WriteAllBytes (Path.Combine (Application.persistentDataPath, folderFileName), m_texture.EncodeToPNG ());
+                        Destroy (m_texture);
                     } else {
                         Debug.Log ("cross promo : Load Failed" + m_www.error);
+                        Destroy (m_texture);
                         m_isImagesDownloadFailed = true;
                         m_persister.OnLoadFailed ();
                         // The first failed image stops the pass; images already saved stay on

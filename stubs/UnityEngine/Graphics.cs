@@ -46,6 +46,12 @@ namespace UnityEngine
             return true;
         }
 
+        internal override void OnDestroyed()
+        {
+            m_pixels = Array.Empty<byte>();
+            width = height = 0;
+        }
+
         public byte[] EncodeToPNG()
         {
             using var stream = new MemoryStream();

@@ -11,6 +11,15 @@ namespace UnityEngine
     public class Object
     {
         public string name { get; set; }
+
+        /// <summary>
+        /// Releases what the object holds, such as a texture's pixels.
+        /// </summary>
+        public static void Destroy(Object obj) => obj.OnDestroyed();
+
+        internal virtual void OnDestroyed()
+        {
+        }
     }
 
     public class Component : Object
