@@ -128,13 +128,13 @@ namespace CrossPromo {
 
         IEnumerator GetJson () {
             m_isDownloading = true;
-            WWW m_to = new WWW (m_jsonURL);
+            WWW www = new WWW (m_jsonURL);
             Debug.Log ("cross promo : try to load json ");
-            yield return m_to;
+            yield return www;
 
-            if (string.IsNullOrEmpty (m_to.error)) {
+            if (string.IsNullOrEmpty (www.error)) {
                 Debug.Log ("cross promo : load json  success");
-                string jsonString = System.Text.Encoding.UTF8.GetString (m_to.bytes);
+                string jsonString = System.Text.Encoding.UTF8.GetString (www.bytes);
 
                 // A JSON parse failure clears the flag without calling OnLoadFailed, so the next
                 // attempt still waits a full interval.
@@ -145,7 +145,7 @@ namespace CrossPromo {
                 }
 
             } else {
-                Debug.Log ("cross promo : Json Load Failed" + m_to.error);
+                Debug.Log ("cross promo : Json Load Failed" + www.error);
                 m_isImagesDownloadFailed = true;
                 m_isDownloading = false;
                 // Resetting the last load time lets the next scene change retry right away instead
@@ -206,20 +206,20 @@ namespace CrossPromo {
                 // A file already on disk is not fetched again, even if the list has changed,
                 // because the file name alone identifies the image.
                 if (!File.Exists (Path.Combine (Application.persistentDataPath, folderFileName))) {
-                    Texture2D m_texture = new Texture2D (1, 1);
-                    WWW m_www = new WWW (iconData[i].img);
+                    Texture2D texture = new Texture2D (1, 1);
+                    WWW www = new WWW (iconData[i].img);
                     Debug.Log ("cross promo : Load Icon " + storedIconData + ' ' + i + " - fileName : " + fileName);
-                    yield return m_www;
+                    yield return www;
 
-                    if (string.IsNullOrEmpty (m_www.error)) {
-                        m_www.LoadImageIntoTexture (m_texture);
+                    if (string.IsNullOrEmpty (www.error)) {
+                        www.LoadImageIntoTexture (texture);
                         // Images are re-encoded as PNG whatever their original format; LoadTexture
                         // reads them back with LoadImage.
-                        File.WriteAllBytes (Path.Combine (Application.persistentDataPath, folderFileName), m_texture.EncodeToPNG ());
-                        Destroy (m_texture);
+                        File.WriteAllBytes (Path.Combine (Application.persistentDataPath, folderFileName), texture.EncodeToPNG ());
+                        Destroy (texture);
                     } else {
-                        Debug.Log ("cross promo : Load Failed" + m_www.error);
-                        Destroy (m_texture);
+                        Debug.Log ("cross promo : Load Failed" + www.error);
+                        Destroy (texture);
                         m_isImagesDownloadFailed = true;
                         m_persister.OnLoadFailed ();
                         // The first failed image stops the pass; images already saved stay on

@@ -11,9 +11,9 @@ namespace CrossPromo {
             if (File.Exists (path)) {
                 textureData = File.ReadAllBytes (path);
                 // The 1x1 size is a placeholder; LoadImage resizes the texture to fit the image.
-                Texture2D m_texture = new Texture2D (1, 1);
-                m_texture.LoadImage (textureData);
-                return m_texture;
+                Texture2D texture = new Texture2D (1, 1);
+                texture.LoadImage (textureData);
+                return texture;
             }
 
             return null;
