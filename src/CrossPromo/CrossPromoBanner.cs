@@ -220,49 +220,49 @@ namespace CrossPromo {
             // Uses the smaller of the banner count and the icon slot count.
             float iconTotal = m_persister.StoredData ().banners.Count > m_icons.Count ? m_icons.Count : m_persister.StoredData ().banners.Count;
 
-            float viewSize, prevPosition;
+            float viewSize, halfViewSize;
             float sidePosition = 0;
             float offset = m_offset * m_scaleSize;
             // The fixed 50 is half the strip thickness of 100, so sidePosition sits within the
-            // strip, not on the screen.
-            float screenWidth = 50f;
+            // strip.
+            float halfViewThick = 50f;
 
             if (isVertical) {
                 viewSize = GetWidth ();
                 // Icon 0's size stands for all icons, so every slot is assumed to be the same
                 // size.
                 iconSize = m_icons[0].GetScaledWidth ();
-                float iconSubSize = m_icons[0].GetScaledHeight () * .5f;
+                float halfIconThick = m_icons[0].GetScaledHeight () * .5f;
                 if (m_position == Position.top) {
-                    sidePosition = screenWidth - iconSubSize - offset;
+                    sidePosition = halfViewThick - halfIconThick - offset;
                 } else if (m_position == Position.bottom) {
-                    sidePosition = -screenWidth + iconSubSize + offset;
+                    sidePosition = -halfViewThick + halfIconThick + offset;
                 }
             } else {
                 viewSize = GetHeight ();
                 iconSize = m_icons[0].GetScaledHeight ();
-                float iconSubSize = m_icons[0].GetScaledWidth () * .5f;
+                float halfIconThick = m_icons[0].GetScaledWidth () * .5f;
                 if (m_position == Position.left) {
-                    sidePosition = -screenWidth + iconSubSize + offset;
+                    sidePosition = -halfViewThick + halfIconThick + offset;
                 } else if (m_position == Position.right) {
-                    sidePosition = screenWidth - iconSubSize - offset;
+                    sidePosition = halfViewThick - halfIconThick - offset;
                 }
             }
 
             total = (iconTotal * iconSize);
-            prevPosition = viewSize * .5f;
+            halfViewSize = viewSize * .5f;
 
-            float divisor = (viewSize - total) / (iconTotal + 1);
-            float position2 = divisor + (iconSize * .5f) - prevPosition;
+            float gap = (viewSize - total) / (iconTotal + 1);
+            float iconPosition = gap + (iconSize * .5f) - halfViewSize;
 
             for (int i = 0; i < iconTotal; i++) {
                 if (isVertical) {
-                    m_icons[i].SetPosition (new Vector2 (position2, sidePosition));
+                    m_icons[i].SetPosition (new Vector2 (iconPosition, sidePosition));
                 } else {
-                    m_icons[i].SetPosition (new Vector2 (sidePosition, position2));
+                    m_icons[i].SetPosition (new Vector2 (sidePosition, iconPosition));
                 }
 
-                position2 = position2 + iconSize + divisor;
+                iconPosition = iconPosition + iconSize + gap;
             }
         }
 
