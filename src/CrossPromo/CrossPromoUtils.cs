@@ -24,8 +24,7 @@ namespace CrossPromo {
             // The cached file name is the URL's last path segment with the "?raw=1" suffix
             // stripped, e.g. "a.png?raw=1" becomes "a.png"; two URLs with the same last segment
             // share one file.
-            string fileName = filePath.Replace ("?raw=1", string.Empty);
-            return fileName;
+            return filePath.Replace ("?raw=1", string.Empty);
         }
 
         public static int GetCurrentSecond () {
